@@ -173,15 +173,8 @@ namespace MyNamespace.Tests
 		[Fact]
 		public void TestTooLargeWritesTooFileAndSnapShotThenWaits()
 		{
-			string message = null;
 			Run(Startup(), Do(rf => Click(rf, "buttonTestTooLarge")),
-				rf =>
-				{
-					Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
-					if (box == null) return false;
-					message = box.Controls.Cast<Control>().Select(c => c.Text).FirstOrDefault(t => t.Contains("Index"));
-					return Answer(DialogResult.OK);
-				},
+				rf => Answer(DialogResult.OK),
 				rf => File.Exists("AndricaSnapS.txt") && !((Button) Get(rf, "buttonQuit")).Enabled);
 			string too = File.ReadAllText("AndricaRFile.Too");
 			Assert.Contains(">>>>>>>>>>>> Numbers got too large! <<<<<<<<<<<<", too);
