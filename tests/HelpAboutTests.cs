@@ -22,11 +22,6 @@ namespace MyNamespace.Tests
 			return hf;
 		}
 
-		private static void Escape(object form)
-		{
-			Call(form, "richTextOut_KeyDown", form, new KeyEventArgs(Keys.Escape));
-		}
-
 		[Fact]
 		public void HelpShowsHelpFileAtMostThreeAndClosesWhenTheRunEnds()
 		{
@@ -43,7 +38,7 @@ namespace MyNamespace.Tests
 				Assert.Equal(3, HelpForms().Length);
 				Assert.Equal(3, Global.helpUp);
 				hf.Width = 500;
-				Escape(hf);
+				Call(hf, "richTextOut_KeyDown", hf, new KeyEventArgs(Keys.Escape));
 				Assert.True(hf.IsDisposed);
 				Assert.Equal(2, Global.helpUp);
 				Click(rf, "menuHelpForm");
