@@ -75,14 +75,19 @@ namespace MyNamespace.Tests
 			return false;
 		}
 
+		protected static TextBox Box(StartupForm sf, string name)
+		{
+			return (TextBox) Get(sf, name);
+		}
+
 		protected static StartupForm Startup(string qSize = "1000", string rSize = "100", string jLim = "1000", string cyc = "1")
 		{
 			StartupForm sf = new StartupForm();
 			sf.Show();
-			((TextBox) Get(sf, "textBoxQSize")).Text = qSize;
-			((TextBox) Get(sf, "textBoxRSize")).Text = rSize;
-			((TextBox) Get(sf, "textBoxJLim")).Text = jLim;
-			((TextBox) Get(sf, "textBoxCyc")).Text = cyc;
+			Box(sf, "textBoxQSize").Text = qSize;
+			Box(sf, "textBoxRSize").Text = rSize;
+			Box(sf, "textBoxJLim").Text = jLim;
+			Box(sf, "textBoxCyc").Text = cyc;
 			return sf;
 		}
 

@@ -123,7 +123,7 @@ namespace MyNamespace.Tests
 		{
 			StartupForm sf = Startup();
 			Run(sf, Do(rf => Click(rf, "buttonWriteSnapShot")), rf => File.Exists("AndricaSnapS.txt"));
-			((TextBox) Get(sf, "textBoxJLim")).Text = "999";
+			Box(sf, "textBoxJLim").Text = "999";
 			string output = null;
 			Run(sf, Do(rf => Click(rf, "buttonReadSnapShot")),
 				rf => Output(rf).Contains("Wrong j"),

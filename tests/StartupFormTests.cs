@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -7,8 +6,6 @@ namespace MyNamespace.Tests
 {
 	public class StartupFormTests : InTempFolder
 	{
-		private static TextBox Box(StartupForm sf, string name) { return (TextBox) Get(sf, name); }
-
 		private static bool RunEnabled(StartupForm sf) { return ((Button) Get(sf, "buttonRun")).Enabled; }
 
 		[Fact]
