@@ -496,7 +496,7 @@ namespace MyNamespace
 					}
 
 					Application.DoEvents(); // keep window responsive
-					if(flagReadSnapShot) ReadSnapShot();
+					if(flagReadSnapShot) {ReadSnapShot(); temp = Math.Sqrt(p2);}
 					if(flagWriteResults) WriteResults();
 					if(flagWriteSnapShot) WriteSnapShot();
 					if(flagPause) WaitForPause();

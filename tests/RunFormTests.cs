@@ -80,7 +80,7 @@ namespace MyNamespace.Tests
 		{
 			string[] saved = null;
 			double restoredPi = 0;
-			Run(Startup(), Do(rf => Click(rf, "buttonWriteSnapShot")),
+			Run(Startup(jLim: "2"), Do(rf => Click(rf, "buttonWriteSnapShot")),
 				rf => File.Exists("AndricaSnapS.txt"),
 				Do(rf =>
 				{
@@ -104,6 +104,19 @@ namespace MyNamespace.Tests
 						Assert.Equal(double.Parse(saved[8 + i].Split(' ')[1]), ((double[]) Get(rf, "q1"))[i]);
 					Assert.InRange((int) Get(rf, "timeD"), 3725, 3727);
 					Assert.Contains("Reading SnapShot File: AndricaSnapS.txt", Output(rf));
+					// The status line after the pause asks for one more, so the run stops again
+					// after one batch of two primes.
+					Label status = (Label) Get(rf, "labelStatus");
+					status.Text = "";
+					status.TextChanged += delegate { Set(rf, "flagPause", true); };
+					return true;
+				},
+				rf =>
+				{
+					if (!Answer(DialogResult.OK)) return false;
+					// d1 is the first gap after the restored prime p2, to the next prime p1.
+					double p = double.Parse(saved[5].Trim().Split(' ')[1]), q = (double) Get(rf, "p1");
+					Assert.Equal((q - p) / (Math.Sqrt(q) + Math.Sqrt(p)), (double) Get(rf, "d1"), 15);
 					return true;
 				},
 				rf => Pi(rf) > restoredPi);
