@@ -576,7 +576,7 @@ namespace MyNamespace
 		{
 			readSSFile = null;
 			int i, j;
-			bool flag;
+			bool flag = false;
 			string text;
 			string[] words;
 			bool flag1;
@@ -671,6 +671,8 @@ namespace MyNamespace
 			catch(Exception e)
 			{
 				Global.PLn("Exception: " + e.Message);
+				// Past the header the state is partly overwritten, so the run stops, as for a wrong j.
+				if(flag) WaitToQuit();
 			}
 
 			finally
@@ -688,7 +690,7 @@ namespace MyNamespace
 		{
 			time1 = Environment.TickCount/1000;
 			if (time1 < timeP) 
-				time0 -= (int) (Math.Pow(2.0,31.0)/1000);
+				time0 -= (int) (Math.Pow(2.0,32.0)/1000);
 			timeP = time1;
 			timeD = time1 - time0;
 			sTime = FormatTime(timeD);
@@ -1070,7 +1072,8 @@ namespace MyNamespace
 				AboutForm AboutDlg = new AboutForm();
 		
 				AboutDlg.ShowDialog();
-				if (AboutDlg.DialogResult == DialogResult.OK)
+				// Its OK button, Escape and the close box all return Cancel.
+				if (AboutDlg.DialogResult == DialogResult.Cancel)
 				{	
 					AboutDlg.Dispose();
 				}

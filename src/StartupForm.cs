@@ -425,10 +425,11 @@ namespace MyNamespace
 			flagAbort = false;
 			rf.Run(q, s, j, c, p, this);
 			if (flagAbort) Dispose(true);
-			textBoxPri.Text = Global.pri.ToString();
+			else textBoxPri.Text = Global.pri.ToString();
 		}
 		private void SetFonts() {
 			// As the user enters parameters, the font can change depending on the validity of the entry.
+			System.Drawing.Font[] old = {textBoxQSize.Font, textBoxRSize.Font, textBoxJLim.Font, textBoxCyc.Font, textBoxPri.Font};
 			if (bqSize)	textBoxQSize.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold);
 			else textBoxQSize.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			if (brSize)	textBoxRSize.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold);
@@ -440,6 +441,8 @@ namespace MyNamespace
 			if (bpri) textBoxPri.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold);
 			else textBoxPri.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			buttonRun.Enabled = (bqSize && brSize && bjLim && bcyc && bpri);
+			// The fonts just replaced are released.
+			foreach (System.Drawing.Font f in old) f.Dispose();
 		}
 		private void buttonExit_Click(object sender, System.EventArgs e) {
 			// This Exit button gives the user the option to abort this program.
