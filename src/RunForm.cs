@@ -16,7 +16,7 @@ namespace MyNamespace
 		public static int helpHeight = 520;
 		public static int helpWidth = 702;
 		private System.ComponentModel.IContainer components;
-		private System.Windows.Forms.MenuItem menFile;
+		private System.Windows.Forms.MenuItem menuFile;
 		private System.Windows.Forms.MenuItem menuReadSnapShot;
 		private System.Windows.Forms.MenuItem menuWriteSnapShot;
 		private System.Windows.Forms.MenuItem menuWriteResults;
@@ -38,7 +38,7 @@ namespace MyNamespace
 		private System.Windows.Forms.MenuItem menuHelp;
 		private System.Windows.Forms.MenuItem menuHelpForm;
 		private System.Windows.Forms.MenuItem menuWriteAll;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem menuPriority;
 		private System.Windows.Forms.MenuItem menuHighest;
 		private System.Windows.Forms.MenuItem menuAboveNormal;
 		private System.Windows.Forms.MenuItem menuNormal;
@@ -80,7 +80,7 @@ namespace MyNamespace
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RunForm));
 			this.mainMenuRun = new System.Windows.Forms.MainMenu(this.components);
-			this.menFile = new System.Windows.Forms.MenuItem();
+			this.menuFile = new System.Windows.Forms.MenuItem();
 			this.menuReadSnapShot = new System.Windows.Forms.MenuItem();
 			this.menuWriteAll = new System.Windows.Forms.MenuItem();
 			this.menuWriteSnapShot = new System.Windows.Forms.MenuItem();
@@ -89,7 +89,7 @@ namespace MyNamespace
 			this.menuItem5 = new System.Windows.Forms.MenuItem();
 			this.menuPause = new System.Windows.Forms.MenuItem();
 			this.menuExit = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.menuPriority = new System.Windows.Forms.MenuItem();
 			this.menuHighest = new System.Windows.Forms.MenuItem();
 			this.menuAboveNormal = new System.Windows.Forms.MenuItem();
 			this.menuNormal = new System.Windows.Forms.MenuItem();
@@ -113,14 +113,14 @@ namespace MyNamespace
 			// mainMenuRun
 			// 
 			this.mainMenuRun.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																						this.menFile,
-																						this.menuItem1,
+																						this.menuFile,
+																						this.menuPriority,
 																						this.menuHelp});
 			// 
-			// menFile
+			// menuFile
 			// 
-			this.menFile.Index = 0;
-			this.menFile.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.menuFile.Index = 0;
+			this.menuFile.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					this.menuReadSnapShot,
 																					this.menuWriteAll,
 																					this.menuWriteSnapShot,
@@ -129,7 +129,7 @@ namespace MyNamespace
 																					this.menuItem5,
 																					this.menuPause,
 																					this.menuExit});
-			this.menFile.Text = "&File";
+			this.menuFile.Text = "&File";
 			// 
 			// menuReadSnapShot
 			// 
@@ -178,16 +178,16 @@ namespace MyNamespace
 			this.menuExit.Text = "E&xit";
 			this.menuExit.Click += new System.EventHandler(this.menuExit_Click);
 			// 
-			// menuItem1
+			// menuPriority
 			// 
-			this.menuItem1.Index = 1;
-			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.menuPriority.Index = 1;
+			this.menuPriority.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.menuHighest,
 																					  this.menuAboveNormal,
 																					  this.menuNormal,
 																					  this.menuBelowNormal,
 																					  this.menuLowest});
-			this.menuItem1.Text = "Priority";
+			this.menuPriority.Text = "Priority";
 			// 
 			// menuHighest
 			// 
@@ -365,7 +365,7 @@ namespace MyNamespace
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "DalviVo - Andrica\'s Conjecture - Run";
 			this.Resize += new System.EventHandler(this.RunForm_Resize);
-			this.Closing += new System.ComponentModel.CancelEventHandler(this.memberFormClosing);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.RunForm_Closing);
 			this.ResumeLayout(false);
 
 		}
@@ -431,7 +431,7 @@ namespace MyNamespace
 				Global.runFormUp = true;
 
 				Global.SetPriority(iPri);
-				CheckPrioity();
+				CheckPriority();
 				cyc = iCyc; rSize = iRSize;
 				q1 = new double[rSize + 1];
 				q2 = new double[rSize + 1];
@@ -1137,7 +1137,7 @@ namespace MyNamespace
 			buttonQuit_Click(sender, e);
 		}
 
-		private void CheckPrioity()
+		private void CheckPriority()
 		{
 			menuHighest.Checked = (Global.pri == 2);
 			menuAboveNormal.Checked = (Global.pri == 1);
@@ -1149,31 +1149,31 @@ namespace MyNamespace
 		private void menuHighest_Click(object sender, System.EventArgs e)
 		{
 			Global.SetPriority(2);
-			CheckPrioity();
+			CheckPriority();
 		}
 
 		private void menuAboveNormal_Click(object sender, System.EventArgs e)
 		{
 			Global.SetPriority(1);
-			CheckPrioity();
+			CheckPriority();
 		}
 
 		private void menuNormal_Click(object sender, System.EventArgs e)
 		{
 			Global.SetPriority(0);
-			CheckPrioity();
+			CheckPriority();
 		}
 
 		private void menuBelowNormal_Click(object sender, System.EventArgs e)
 		{
 			Global.SetPriority(-1);
-			CheckPrioity();
+			CheckPriority();
 		}
 
 		private void menuLowest_Click(object sender, System.EventArgs e)
 		{
 			Global.SetPriority(-2);
-			CheckPrioity();
+			CheckPriority();
 		}
 
 		private void timerRun_Tick(object sender, System.EventArgs e)
@@ -1190,7 +1190,7 @@ namespace MyNamespace
 				this.ClientRectangle.Height - ml - 1);
 		}
 
-		private void memberFormClosing(object sender, System.ComponentModel.CancelEventArgs e)
+		private void RunForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// The window is never closed directly. Closing only asks to quit, and the run loop
 			// then shuts down through WaitToQuit.

@@ -107,7 +107,7 @@ namespace MyNamespace
 			this.buttonExit.TabIndex = 1;
 			this.buttonExit.Text = "Exit";
 			this.buttonExit.Click += new System.EventHandler(this.buttonExit_Click);
-			this.buttonExit.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.buttonExit.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			// 
 			// buttonRun
 			// 
@@ -118,7 +118,7 @@ namespace MyNamespace
 			this.buttonRun.TabIndex = 2;
 			this.buttonRun.Text = "Run";
 			this.buttonRun.Click += new System.EventHandler(this.buttonRun_Click);
-			this.buttonRun.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.buttonRun.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			// 
 			// richTextIntro
 			// 
@@ -130,7 +130,7 @@ namespace MyNamespace
 			this.richTextIntro.Size = new System.Drawing.Size(536, 448);
 			this.richTextIntro.TabIndex = 4;
 			this.richTextIntro.Text = "";
-			this.richTextIntro.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.richTextIntro.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			// 
 			// labelQSize
 			// 
@@ -165,7 +165,7 @@ namespace MyNamespace
 			this.textBoxQSize.TabIndex = 8;
 			this.textBoxQSize.Text = "1000000";
 			this.textBoxQSize.TextChanged += new System.EventHandler(this.textBoxQSize_TextChanged);
-			this.textBoxQSize.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.textBoxQSize.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			// 
 			// textBoxRSize
 			// 
@@ -176,7 +176,7 @@ namespace MyNamespace
 			this.textBoxRSize.TabIndex = 9;
 			this.textBoxRSize.Text = "500";
 			this.textBoxRSize.TextChanged += new System.EventHandler(this.textBoxRSize_TextChanged);
-			this.textBoxRSize.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.textBoxRSize.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			// 
 			// textBoxJLim
 			// 
@@ -187,7 +187,7 @@ namespace MyNamespace
 			this.textBoxJLim.TabIndex = 10;
 			this.textBoxJLim.Text = "105000";
 			this.textBoxJLim.TextChanged += new System.EventHandler(this.textBoxJLim_TextChanged);
-			this.textBoxJLim.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.textBoxJLim.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			// 
 			// labelCyc
 			// 
@@ -206,7 +206,7 @@ namespace MyNamespace
 			this.textBoxCyc.TabIndex = 12;
 			this.textBoxCyc.Text = "1";
 			this.textBoxCyc.TextChanged += new System.EventHandler(this.textBoxCyc_TextChanged);
-			this.textBoxCyc.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.textBoxCyc.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			// 
 			// buttonDefault
 			// 
@@ -217,7 +217,7 @@ namespace MyNamespace
 			this.buttonDefault.TabIndex = 13;
 			this.buttonDefault.Text = "Default Settings";
 			this.buttonDefault.Click += new System.EventHandler(this.buttonDefault_Click);
-			this.buttonDefault.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.buttonDefault.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			// 
 			// textBoxPri
 			// 
@@ -228,7 +228,7 @@ namespace MyNamespace
 			this.textBoxPri.TabIndex = 14;
 			this.textBoxPri.Text = "-1";
 			this.textBoxPri.TextChanged += new System.EventHandler(this.textBoxPri_TextChanged);
-			this.textBoxPri.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.textBoxPri.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			// 
 			// labelPri
 			// 
@@ -261,8 +261,8 @@ namespace MyNamespace
 			this.Name = "StartupForm";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "<App.Title> - Startup";
-			this.Closing += new System.ComponentModel.CancelEventHandler(this.memberFormClosing);
-			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.buttonRun_KeyDown);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.StartupForm_Closing);
+			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.StartupForm_KeyDown);
 			this.ResumeLayout(false);
 			this.PerformLayout();
 		}
@@ -448,12 +448,12 @@ namespace MyNamespace
 			// This Exit button gives the user the option to abort this program.
 			Dispose (true);
 		}
-		private void buttonRun_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {
+		private void StartupForm_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {
 			if (e.KeyCode == Keys.Escape) {
 				Dispose (true);
 			}
 		}
-		private void memberFormClosing(object sender, System.ComponentModel.CancelEventArgs e) {
+		private void StartupForm_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
 			Dispose (true);
 		}
 	}

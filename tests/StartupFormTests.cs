@@ -62,7 +62,7 @@ namespace MyNamespace.Tests
 			StartupForm exit = new StartupForm(), escape = new StartupForm(), close = new StartupForm();
 			exit.Show(); escape.Show(); close.Show();
 			Click(exit, "buttonExit");
-			Call(escape, "buttonRun_KeyDown", escape, new KeyEventArgs(Keys.Escape));
+			Call(escape, "StartupForm_KeyDown", escape, new KeyEventArgs(Keys.Escape));
 			close.Close();
 			Assert.True(exit.IsDisposed && escape.IsDisposed && close.IsDisposed);
 		}
