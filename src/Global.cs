@@ -120,10 +120,6 @@ namespace MyNamespace
             trademark = ((AssemblyTrademarkAttribute) attr).Trademark;
          }
        Version ver = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
-       int major_version = ver.Major;
-       int minor_version = ver.Minor;
-       int build_version = ver.Build;
-       int revision_version = ver.Revision;
        version = "C# Version " + ver.ToString();
        
        // These fields feed the about box lines.
@@ -134,7 +130,7 @@ namespace MyNamespace
        string [] sArr = title.Split(' ');
 
        // The first word of the title, such as "Primes" from "Primes Sieve", names the help file.
-       pName = sArr[0].ToString();
+       pName = sArr[0];
 
        myURL = "user@mail.example  http://www.primes-home.example/";
        

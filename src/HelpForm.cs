@@ -287,7 +287,7 @@ namespace MyNamespace
 			} 
 			catch (Exception exp) 
 			{
-				Console.WriteLine(exp.Message.ToString());
+				Console.WriteLine(exp.Message);
 			}
 		}
 		

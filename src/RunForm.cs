@@ -417,7 +417,6 @@ namespace MyNamespace
 		{
 			int i, j;
 			double temp, ttemp;
-			DialogResult dr;
 
 			try
 			{
@@ -439,10 +438,8 @@ namespace MyNamespace
 				ti = new string[rSize + 1];
 				mi = new double[rSize + 1];
 
-				NPrimes a1;	//	null constructor
-				a1 = new NPrimes();
-				NPrimes a2; // with parameters constructor
-				a2 = new NPrimes(iJLim, iQSize);
+				new NPrimes();	//	null constructor
+				new NPrimes(iJLim, iQSize); // with parameters constructor
 				mC = iJLim;	qSize = iQSize;
 
 				objStartupForm = callerForm;
@@ -546,7 +543,7 @@ namespace MyNamespace
 			{
 				// The run ends here. The table as it stood is written to the .Too file and a fresh
 				// snapshot is saved before waiting for quit.
-				dr = MessageBox.Show(e.Message, Global.title + " - Exception",
+				MessageBox.Show(e.Message, Global.title + " - Exception",
 					MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				flagTooLarge = true;
 				WriteResults();
@@ -556,7 +553,7 @@ namespace MyNamespace
 
 			catch(SystemException e)
 			{				
-				dr = MessageBox.Show(e.Message, Global.title + " - Exception",
+				MessageBox.Show(e.Message, Global.title + " - Exception",
 					MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				WaitToQuit();
 			}
@@ -653,7 +650,7 @@ namespace MyNamespace
 					q1[i] = Convert.ToDouble(words[1]);
 					q2[i] = Convert.ToDouble(words[2]);
 					f2[i] = Convert.ToDouble(words[3]);
-					ti[i] = Convert.ToString(words[4]);
+					ti[i] = words[4];
 					mi[i] = Convert.ToDouble(words[5]);
 					if((i == 1) || (i == ai))
 						Global.PLn(j + " " + q1[i] + " "+ q2[i]+ " " + f2[i] + 
@@ -703,7 +700,7 @@ namespace MyNamespace
 			TimeIt();
 			int  tempD = timeD; // temp time variables
 
-			DialogResult dr = MessageBox.Show(Global.pName + 
+			MessageBox.Show(Global.pName + 
 				" is Paused. OK to Resume?",
 				Global.title, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
@@ -728,7 +725,7 @@ namespace MyNamespace
 				flagQuit = true;
 			}
 
-			return (bool) (dr == DialogResult.Yes);
+			return dr == DialogResult.Yes;
 		} // end TestQuit()
 
 		/// <summary>
@@ -765,8 +762,7 @@ namespace MyNamespace
 		{
 			StreamWriter resultsFile = null;
 			Global.runTextOut.Text = "";
-			DateTimePicker temp = new DateTimePicker();
-			string dts = temp.Value.ToString();
+			string dts = DateTime.Now.ToString();
 			TimeIt();
 			int i;
 			double pai;
@@ -826,7 +822,7 @@ namespace MyNamespace
 					// The gap is written as an integer count of 1e-12 units. Example: 0.6709...
 					// becomes 670873479... digits, floored.
 					pai = Math.Floor(Math.Pow(10.0, 12.0)*f2[i]);
-					TOut(resultsFile, RSt((double) i, 5) + RSt(q1[i],14) + 
+					TOut(resultsFile, RSt(i, 5) + RSt(q1[i],14) + 
 						 RSt(q2[i],14) + RSt(pai,14) + RSt(ti[i],13) + 
 						 RSt(mi[i],13));
 				}
@@ -872,8 +868,7 @@ namespace MyNamespace
 		{
 			writeSSFile = null;
 			int j;
-			DateTimePicker temp = new DateTimePicker();
-			string dts = temp.Value.ToString();
+			string dts = DateTime.Now.ToString();
 			TimeIt();
 
 			try
@@ -1080,7 +1075,7 @@ namespace MyNamespace
 			}
 			catch(Exception exc)
 			{
-				Console.WriteLine(exc.Message.ToString());
+				Console.WriteLine(exc.Message);
 			}	
 		}
 
