@@ -129,7 +129,7 @@ namespace MyNamespace
        address = trademark;
        string [] sArr = title.Split(' ');
 
-       // The first word of the title, such as "Primes" from "Primes Sieve", names the help file.
+       // The first word of the title, such as "Andrica" from "Andrica Conjecture", names the help file.
        pName = sArr[0];
 
        myURL = "user@mail.example  http://www.primes-home.example/";

@@ -155,7 +155,7 @@ namespace MyNamespace
 			this.Text       = Global.title + " - Help";
 			labelTitle.Text = Global.title + " Help";
 			// The name is the first word of the assembly title plus "Help.txt", resolved against
-			// the current directory. For example, pName "Primes" gives "PrimesHelp.txt".
+			// the current directory. For example, pName "Andrica" gives "AndricaHelp.txt".
 			HelpFile        = Global.pName + "Help.txt";
 			ReadHelp();
 			helpTextOut.Select(0,0);

@@ -62,7 +62,7 @@ namespace MyNamespace
                // Reserve memory for sieve and index tables.
                iP    = new double[jLim+1];
                
-               // Note that qSize index piars are stored in iQ[] and jQ[].
+               // Note that qSize index pairs are stored in iQ[] and jQ[].
                qSize = iQSize;
                // ij must stay at most qSize, because iQ and jQ use slots 1..qSize.
                iQ    = new double[qSize+1];
@@ -300,6 +300,6 @@ namespace MyNamespace
                if(count == mC) return ij;
                }
             }
-         }  // end -nPrime ()
-}   // end --NPrimes class
+         }  // end NPrime()
+}   // end NPrimes class
 }
