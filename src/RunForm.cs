@@ -573,10 +573,10 @@ namespace MyNamespace
 		{
 			readSSFile = null;
 			int i, j;
-			bool flag = false;
+			bool flagHeader = false;
 			string text;
 			string[] words;
-			bool flag1;
+			bool flagRightJ;
 			string aWord;
 			
 			try
@@ -590,7 +590,7 @@ namespace MyNamespace
 				readSSFile = new StreamReader(sSFile);
 
 				// resync readSSFile with SnapShot file content
-				flag = false;
+				flagHeader = false;
 				// Lines are skipped until the second word is "SnapShot:", which matches the header
 				// written by WriteSnapShot. This requires pName to contain no spaces. If the
 				// marker never appears, ReadLine returns null at end of file and the resulting
@@ -603,8 +603,8 @@ namespace MyNamespace
 					words = text.Split(' ');
 					aWord = "";
 					if(words.Length > 1) aWord = words[1];
-					if(aWord == "SnapShot:") flag = true;
-				}  while(flag != true);
+					if(aWord == "SnapShot:") flagHeader = true;
+				}  while(flagHeader != true);
 
 				// read next line of text
 				text = readSSFile.ReadLine();
@@ -659,17 +659,17 @@ namespace MyNamespace
 				}
 				// If the prime table cannot be restored, the run is stopped rather than continued
 				// from partial state.
-				flag1 = NPrimes.ReadSnapShotNP(readSSFile);
+				flagRightJ = NPrimes.ReadSnapShotNP(readSSFile);
 				text = readSSFile.ReadLine();
 				Global.PLn(text);
-				if(!flag1) WaitToQuit();
+				if(!flagRightJ) WaitToQuit();
 			} // end try
 
 			catch(Exception e)
 			{
 				Global.PLn("Exception: " + e.Message);
 				// Past the header the state is partly overwritten, so the run stops, as for a wrong j.
-				if(flag) WaitToQuit();
+				if(flagHeader) WaitToQuit();
 			}
 
 			finally
