@@ -590,7 +590,6 @@ namespace MyNamespace
 				readSSFile = new StreamReader(sSFile);
 
 				// resync readSSFile with SnapShot file content
-				flagHeader = false;
 				// Lines are skipped until the second word is "SnapShot:", which matches the header
 				// written by WriteSnapShot. This requires pName to contain no spaces. If the
 				// marker never appears, ReadLine returns null at end of file and the resulting
